@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class CBoneLookAt : MonoBehaviour
+{
+    public Transform     _Joint;
+    public Transform     _End;
+    public Transform     _Target;
+
+    bool                 _Initialized;
+    Vector3              _Bone;
+
+    public void Init()
+    {
+        if ( _Initialized )
+            return;
+
+        // The rest direction is captured once, flattened to the XY plane, and FromToRotation uses
+        // it as the reference.
+        _Bone = (_End.position - _Joint.position).WithZ(0f);
+
+        _Initialized = true;
+    }
+
+    public void FixedUpdate()
+    {
+        Init();
+        Solve();
+    }
+
+    void Solve()
+    {
+        Vector3 target = (_Target.position - _Joint.position).WithZ(0f);
+
+        // The rotation is set in world space from rest to target, so it replaces any earlier
+        // rotation.
+        _Joint.rotation = Quaternion.FromToRotation(_Bone, target);
+    }
+}
