@@ -1,0 +1,5 @@
+public enum EScrollDirection
+{
+    HORIZONTAL,
+    VERTICAL,
+}
