@@ -194,6 +194,7 @@ public class CAdvertising : CInteractionBase
         Debug.Log( string.Format( "ShowInterstitial Presage Ads" ) );
        
         var handlerImpl = new WHandlerImpl();
+        handlerImpl._Advertising = this;
         WPresage.AdToServe( "interstitial", handlerImpl );
     }
 

@@ -92,6 +92,7 @@ public class CEtcetera : CInteractionBase
     {
         // The reset clears the stored ask-for-review state before the immediate prompt.
         EtceteraAndroid.resetAskForReview();
+        AlertButtonClickedEvent += ReviewNowAlertButtonClickedEvent;
         EtceteraAndroid.askForReviewNow("Rate Mr. Muscle", "Thanks for playing our game. If you're having fun, please rate Mr. Muscle in the Google Play Store. Your folks at Bluepeak.", false);
     }    
 

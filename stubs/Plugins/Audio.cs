@@ -58,6 +58,13 @@ public static class AudioController
         Log($"stop {audio.name} fade {fade:0.##}", audio.category);
     }
 
+    /// <summary>Silence, as on a new start of the app.</summary>
+    public static void StopAll()
+    {
+        foreach (var audio in _Playing.ToList()) Stopped(audio, 0f);
+        _CategoryVolumes["SFX"] = _CategoryVolumes["MUSIC"] = _GlobalVolume = 1f;
+    }
+
     public static bool IsPlaying(string name) => _Playing.Any(a => a.name == name);
     public static bool IsMusicPaused() => false;
 

@@ -25,7 +25,8 @@ namespace UnityEngine
         /// <summary>Forgets every object, coroutine, key and time, and points the data folder at dataPath.</summary>
         public static void Reset(string dataPath)
         {
-            foreach (var g in AllObjects.ToList()) g._Destroyed = true;
+            // The old scene goes as on quitting: disabled and destroyed, so no handler of it stays subscribed.
+            foreach (var g in AllObjects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             AllObjects.Clear(); _Behaviours.Clear(); _Coroutines.Clear(); _DestroyQueue.Clear(); Exceptions.Clear();
             _FixedAccumulator = 0; frameCount = 0;
             Time.Reset(); Input.Reset(); Application.Reset(dataPath); PlayerPrefs.Reload();
@@ -184,6 +185,7 @@ namespace UnityEngine
             public Coroutine Handle;
             public object Wait;
             public float WaitUntil;
+            public int Frame;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -220,17 +222,20 @@ namespace UnityEngine
                 return;
             }
             run.Wait = run.Routine.Current;
+            run.Frame = frameCount;
             if (run.Wait is WaitForSeconds w) run.WaitUntil = Time.time + w.m_Seconds;
         }
 
         static bool Ready(CoroutineRun run, bool endOfFrame)
         {
+            if (!endOfFrame && run.Frame == frameCount) return false;
             switch (run.Wait)
             {
                 case WaitForEndOfFrame _: return endOfFrame;
                 case WaitForSeconds _: return !endOfFrame && Time.time >= run.WaitUntil - 1e-5f;
                 case Coroutine c: return !endOfFrame && c.isDone;
-                case WWW www: return !endOfFrame && www.isDone;
+                // The network here answers within a frame: the loop waits for the reply.
+                case WWW www: return !endOfFrame && www.WaitDone();
                 default: return !endOfFrame;
             }
         }

@@ -211,6 +211,8 @@ namespace UnityEngine
             catch (Exception e) { error = e.Message; }
         }
 
+        internal bool WaitDone() { try { _Task.Wait(TimeSpan.FromSeconds(15)); } catch (AggregateException) { } return isDone; }
+
         public void Dispose() { }
     }
 }

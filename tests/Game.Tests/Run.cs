@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using Play;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One start of the game as examples/Play makes it: a game server stand-in, a fresh data folder,
+/// the scene and the frame loop; the printed log is kept.
+/// </summary>
+public sealed class Run : IDisposable
+{
+    public readonly GameServer.Server Server;
+    public readonly string DataDir;
+    public Player Player;
+    readonly StringWriter _Log = new StringWriter();
+    readonly TextWriter _Out = Console.Out;
+
+    public CGameLogic Logic => Player.Scene.Logic;
+    public string Log => _Log.ToString();
+
+    /// <summary>Starts the game and plays the intro into the menu.</summary>
+    public Run(string dataDir = null, GameServer.Server server = null, bool intro = true)
+    {
+        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Server = server ?? new GameServer.Server();
+        Console.SetOut(_Log);
+        EngineLoop.Reset(DataDir);
+        AudioController.StopAll();
+        if (intro) Start();
+    }
+
+    public void Start()
+    {
+        Player = new Player(Scene.Build(Server.Url));
+        Player.Wait(3);
+    }
+
+    /// <summary>Log lines written since the mark.</summary>
+    public int Mark() => _Log.ToString().Length;
+    public string LogSince(int mark) => _Log.ToString().Substring(mark);
+
+    /// <summary>The same data folder and server, a new scene: as a restart of the app.</summary>
+    public void Restart()
+    {
+        EngineLoop.Reset(DataDir);
+        AudioController.StopAll();
+        Start();
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(_Out);
+        EngineLoop.Reset(DataDir);
+        Server.Dispose();
+    }
+}
