@@ -73,12 +73,14 @@ namespace Play
             Frames(1);
         }
 
-        /// <summary>The active texts and the objects a click reaches.</summary>
+        /// <summary>The active texts and images on screen, and the objects a click reaches.</summary>
         public string Look()
         {
             var text = new StringWriter();
             foreach (var mesh in UnityEngine.Object.FindObjectsOfType<TextMesh>().Where(t => t.shownText.Trim().Length > 0 && t.color.a > 0 && OnScreen(t.transform)))
                 text.WriteLine($"text {mesh.name}: {mesh.shownText.Replace("\n", " / ")}");
+            foreach (var plane in UnityEngine.Object.FindObjectsOfType<FUIPlane>().Where(p => p._Color.a > 0 && OnScreen(p.transform)))
+                text.WriteLine($"image {plane.name}");
             var clickable = UnityEngine.Object.FindObjectsOfType<BoxCollider2D>()
                 .Where(c => c.enabled && c.gameObject.layer == Scene.UILayer).Select(c => c.name);
             text.WriteLine("clickable: " + string.Join(", ", clickable));

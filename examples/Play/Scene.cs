@@ -158,7 +158,7 @@ namespace Play
             var fuiRoot = Comp<FUIRoot>("FUIRoot", root);
             fuiRoot._Camera = uiCamera;
             fuiRoot._GameCamera = Camera;
-            Comp<FUILabelMeasurement>("_LabelMeasurement", root);
+            Comp<FUILabelMeasurement>("_LabelMeasurement", root, 5000, 5000);
 
             // Services come before the game logic so their OnEnable runs before its Awake.
             var services = Obj("Services", root);
@@ -468,7 +468,6 @@ namespace Play
 
             var go = Comp<CGoTextAnimation>("Go", root, 0, 50);
             go._Text = Plane("GoText", go.transform, 0, 0, 300, 150);
-            Text("GoLabel", go.transform, 0, 0, "GO!", 60);
             go._Time = 0.6f;
             go._PopAnimation = Pop();
             go._FadeAnimation = Bump();
@@ -477,7 +476,6 @@ namespace Play
 
             var perfect = Comp<CTextAnimation>("Perfect", root, 0, 350);
             perfect._Text = Plane("PerfectText", perfect.transform, 0, 0, 300, 80);
-            Text("PerfectLabel", perfect.transform, 0, 0, "perfect", 40);
             perfect._Period = 0.5f;
             perfect._FadeAnimation = Bump();
             perfect._PopAnimation = Pop();
@@ -500,7 +498,6 @@ namespace Play
         {
             var logo = Comp<CLogoTextAnimation>("Logo", root, 0, 0);
             logo._Logo = Plane("LogoPlane", logo.transform, 0, 420, 500, 200);
-            Text("LogoLabel", logo._Logo.transform, 0, 0, "MR. MUSCLE", 50);
             logo._FlightTime = 0.5f;
             logo._FlightAnimation = Rise();
             logo._Flight = new Vector2(800, 420);
@@ -509,7 +506,6 @@ namespace Play
 
             var tapToPlay = Comp<CTapToPlayAnimation>("TapToPlay", root, 0, 120);
             tapToPlay._Text = Plane("TapToPlayPlane", tapToPlay.transform, 0, 0, 300, 60);
-            Text("TapToPlayLabel", tapToPlay._Text.transform, 0, 0, "tap to play", 30);
             tapToPlay._ScaleAnimation = Curve(0, 1, 0.5f, 1.1f, 1, 1);
             tapToPlay._FadeTime = 0.3f;
             tapToPlay._ScaleTime = 1;
@@ -552,9 +548,7 @@ namespace Play
             over._Fade = Sprite("GameOverFade", o, 0, 0, 720, 1280, Color.black);
             over._Fade.transform.localPosition = new Vector3(0, 0, 20);
             over._ScoreImage = Plane("ScoreImage", o, 0, 380, 400, 120);
-            Text("ScoreImageLabel", over._ScoreImage.transform, 0, 0, "game over", 50);
             over._NewBestImage = Plane("NewBestImage", o, 0, 380, 400, 120);
-            Text("NewBestImageLabel", over._NewBestImage.transform, 0, 0, "new best!", 50);
             over._Circle = Sprite("Circle", o, 0, 80, 300, 300, Color.white).transform;
             over._Score = Text("Score", over._Circle, 0, 40, "0", 80);
             over._BestScoreLabel = Text("BestScoreLabel", over._Circle, -60, -60, "best", 20);
@@ -599,7 +593,6 @@ namespace Play
             var settings = Comp<CSettingsAnimation>("Settings", root);
             Transform s = settings.transform;
             settings._Text = Plane("SettingsTitle", s, 0, 900, 400, 100);
-            Text("SettingsTitleLabel", settings._Text.transform, 0, 0, "settings", 50);
             settings._PeriodVisible = 0.4f;
             settings._PeriodInvisible = 0.3f;
             settings._FlightAnimation = Rise();
@@ -658,7 +651,6 @@ namespace Play
             var shop = Comp<CShopAnimation>("Shop", root);
             Transform s = shop.transform;
             shop._Text = Plane("ShopTitle", s, 0, 900, 400, 100);
-            Text("ShopTitleLabel", shop._Text.transform, 0, 0, "shop", 50);
             shop._InfoLabel = Text("ShopInfo", s, 0, 380, "", 20);
             shop._ScrollArea = Obj("ShopScrollArea", s);
             Button("RestoreButton", shop._ScrollArea.transform, 0, -330, shop, "OnRestorePurchases", "restore");
@@ -761,7 +753,7 @@ namespace Play
             notification._Range = 200;
             notification._ShowAnimation = Rise();
             notification._AnimationTime = 0.3f;
-            notification._ShowTime = 3;
+            notification._ShowTime = 6;
             logic._Notification = notification;
         }
 

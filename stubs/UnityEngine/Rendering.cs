@@ -95,7 +95,7 @@ namespace UnityEngine
         public bool richText = true;
 
         /// <summary>The text as shown: rich-text tags left out.</summary>
-        public string shownText => richText ? Regex.Replace(text ?? "", "<[^>]*>", "") : text ?? "";
+        public string shownText => richText ? Regex.Replace(text ?? "", "</?(color|b|i|size|material|quad)(=[^>]*)?>", "") : text ?? "";
 
         internal Bounds Measure()
         {
