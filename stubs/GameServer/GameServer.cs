@@ -59,7 +59,11 @@ namespace GameServer
                 try { context = _Listener.GetContext(); }
                 catch (Exception) { return; }
                 try { Answer(context); }
-                catch (Exception e) { Console.WriteLine("[server] " + e.Message); context.Response.StatusCode = 500; context.Response.Close(); }
+                catch (Exception e)
+                {
+                    Console.WriteLine("[server] " + e.Message);
+                    try { context.Response.Abort(); } catch (Exception) { }
+                }
             }
         }
 

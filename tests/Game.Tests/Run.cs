@@ -50,6 +50,53 @@ public sealed class Run : IDisposable
         Start();
     }
 
+    public bool WaitUntil(Func<bool> condition, float seconds = 10)
+    {
+        for (float t = 0; t < seconds; t += Player.FrameTime)
+        {
+            if (condition()) return true;
+            Player.Frames(1);
+        }
+        return condition();
+    }
+
+    public void Click(string name) => Assert.True(Player.Click(name), "nothing clickable is named " + name);
+
+    public bool RoundRunning => Logic._Brick.gameObject.activeSelf;
+    public bool ResultShown => Logic._GameOverText.gameObject.activeSelf;
+
+    /// <summary>Starts a round and cuts off-centre until the lifter falls; the results are then shown.</summary>
+    public void PlayRound()
+    {
+        StartRound();
+        CutUntilOver();
+    }
+
+    public void StartRound()
+    {
+        Player.Tap();
+        Assert.True(WaitUntil(() => RoundRunning));
+    }
+
+    public void CutUntilOver()
+    {
+        for (int cut = 0; cut < 30 && !ResultShown; cut++)
+        {
+            Player.Wait(0.3f);
+            Player.Tap();
+        }
+        Assert.True(WaitUntil(() => ResultShown));
+        Player.Wait(3);
+    }
+
+    /// <summary>A tap on the results, and the way back into the menu.</summary>
+    public void BackToMenu()
+    {
+        Player.Tap();
+        Assert.True(WaitUntil(() => !ResultShown));
+        Player.Wait(2);
+    }
+
     public void Dispose()
     {
         Console.SetOut(_Out);
