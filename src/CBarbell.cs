@@ -33,6 +33,6 @@ public class CBarbell : MonoBehaviour
         _LeftWeight.transform.localPosition = _LeftWeightPosition.WithX(_LeftWeightPosition.x - shift);
 
         _RightWeight.SetSize(size, size);
-        _RightWeight.transform.localPosition = _LeftWeightPosition.WithX(_RightWeightPosition.x + shift);
+        _RightWeight.transform.localPosition = _RightWeightPosition.WithX(_RightWeightPosition.x + shift);
     }
 }
