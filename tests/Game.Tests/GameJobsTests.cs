@@ -7,12 +7,6 @@ using Xunit;
 /// <summary>The game's jobs, each run through the scene and frame loop of examples/Play.</summary>
 public class GameJobsTests
 {
-    static void Prefs(string dataDir, string json)
-    {
-        Directory.CreateDirectory(dataDir);
-        File.WriteAllText(Path.Combine(dataDir, "prefs.json"), json);
-    }
-
     [Fact]
     public void Intro_SignsIn_DropsTheGuy_PopsTheMenu_AndFetchesTheAdConfiguration()
     {
@@ -118,7 +112,7 @@ public class GameJobsTests
     public void Shop_ShowsFigures_TurnsByButtonsAndSwipes_EquipsAnAvailableItem_AndBuysUnpaid()
     {
         using var run = new Run(intro: false);
-        Prefs(run.DataDir, "{\"Version\": 1, \"BestScore\": 12}");
+        run.Prefs("{\"Version\": 1, \"BestScore\": 12}");
         run.Start();
         var shop = run.Logic._Shop;
         run.Click("ShopButton");
@@ -204,7 +198,7 @@ public class GameJobsTests
     public void Share_WritesTheScreenshot_AndHandsItToTheShareSheet_WithBestOrLastScore()
     {
         using var run = new Run(intro: false);
-        Prefs(run.DataDir, "{\"Version\": 1, \"BestScore\": 42}");
+        run.Prefs("{\"Version\": 1, \"BestScore\": 42}");
         run.Start();
         string screenshot = Path.Combine(run.DataDir, "screenshot.jpg");
 
@@ -244,7 +238,7 @@ public class GameJobsTests
     public void Persistence_KeepsSettingsBestScoreAndEquipment_AcrossARestart()
     {
         using var run = new Run(intro: false);
-        Prefs(run.DataDir, "{\"Version\": 1, \"BestScore\": 12}");
+        run.Prefs("{\"Version\": 1, \"BestScore\": 12}");
         run.Start();
         run.Click("SettingsButton");
         run.Player.Wait(1);
@@ -270,7 +264,7 @@ public class GameJobsTests
     public void ItemNotification_AnnouncesAnItemOnAFirstInstall_EquipsIt_AndHidesAfterItsTime()
     {
         using var run = new Run(intro: false);
-        Prefs(run.DataDir, "{\"BestScore\": 12}");
+        run.Prefs("{\"BestScore\": 12}");
         run.Player = new Play.Player(Play.Scene.Build(run.Server.Url));
         var notification = run.Logic._Notification;
         Assert.True(notification.gameObject.activeSelf);
@@ -316,7 +310,7 @@ public class GameJobsTests
     public void Ads_BadgeInMenuOnly_VideoGroupMutesWhileAVideoPlays_AndAnalyticsAreSent()
     {
         using var run = new Run(intro: false);
-        Prefs(run.DataDir, "{\"Version\": 1, \"AB_000_Advertising\": 0, \"ConfigFirstAd\": 1, \"AdAttempts\": 0}");
+        run.Prefs("{\"Version\": 1, \"AB_000_Advertising\": 0, \"ConfigFirstAd\": 1, \"AdAttempts\": 0}");
         run.Server.FirstAd = 1;
         run.Start();
         Assert.True(Adligator.Badge.shown);

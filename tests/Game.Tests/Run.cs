@@ -32,6 +32,13 @@ public sealed class Run : IDisposable
         if (intro) Start();
     }
 
+    /// <summary>Stored keys as a player's earlier runs would have left them.</summary>
+    public void Prefs(string json)
+    {
+        Directory.CreateDirectory(DataDir);
+        File.WriteAllText(Path.Combine(DataDir, "prefs.json"), json);
+    }
+
     public void Start()
     {
         Player = new Player(Scene.Build(Server.Url));

@@ -84,7 +84,9 @@ public class ServicesTests
     [Fact]
     public void EveryFourthGameOver_AsksPresage_AndItsMissingAdRunsTheGamesRule()
     {
-        using var run = new Run();
+        using var run = new Run(intro: false);
+        run.Prefs("{\"Version\": 1, \"AB_000_Advertising\": 1}");
+        run.Start();
         run.Logic._PersistentData._AdAttempts = 0;
         run.Logic._Advertising.UpdateConfig(2, 2, 0);
         for (int game = 0; game < 5; game++)
