@@ -81,6 +81,4 @@ public static class AudioController
         _GlobalVolume = volume;
         Log($"global volume {volume:0.##}", "SFX");
     }
-
-    public static float GetGlobalVolume() => _GlobalVolume;
 }

@@ -81,7 +81,5 @@ namespace Prime31
             Debug.Log($"[dialog] answered {positiveButton}");
             alertButtonClickedEvent?.Invoke(positiveButton);
         }
-
-        public static void askForReviewWillOpenMarket() => askForReviewWillOpenMarketEvent?.Invoke();
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         /// <summary>Destroyed at the end of the frame, as the engine does.</summary>
         public static void Destroy(Object o) { if (!IsNull(o)) EngineLoop.QueueDestroy(o); }
-        public static void DestroyImmediate(Object o) { if (!IsNull(o)) EngineLoop.DestroyNow(o); }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -52,13 +51,12 @@ namespace UnityEngine
         public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             Attach(transform);
             EngineLoop.AllObjects.Add(this);
-            foreach (var t in components) AddComponent(t);
         }
 
         void Attach(Component c) { c.gameObject = this; _Components.Add(c); }
@@ -108,7 +106,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject?.transform;
         public override string name { get => gameObject?.name ?? ""; set { if (gameObject != null) gameObject.name = value; } }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type t) => gameObject.GetComponent(t);
@@ -132,17 +129,14 @@ namespace UnityEngine
             set { if (_Enabled == value) return; _Enabled = value; EngineLoop.EnabledChanged(this); }
         }
 
-        public bool isActiveAndEnabled => _Enabled && gameObject != null && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform _Parent;
         internal readonly List<Transform> _Children = new List<Transform>();
@@ -190,9 +184,6 @@ namespace UnityEngine
             set => localRotation = _Parent == null ? value : Quaternion.Inverse(_Parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles => rotation.eulerAngles;
-        public Vector3 localEulerAngles => localRotation.eulerAngles;
-
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -203,7 +194,6 @@ namespace UnityEngine
 
         public int childCount => _Children.Count;
         public Transform GetChild(int i) => _Children[i];
-        public IEnumerator GetEnumerator() => _Children.ToList().GetEnumerator();
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }

@@ -55,8 +55,6 @@ namespace UnityEngine
             set => _Material = value;
         }
 
-        public Material sharedMaterial { get => material; set => material = value; }
-
         internal override void OnCloned(Component source) { if (_Material != null) _Material = _Material.Copy(); }
 
         /// <summary>World bounds of the TextMesh's text, or of the mesh's vertices.</summary>
@@ -89,7 +87,6 @@ namespace UnityEngine
         public string text = "";
         public Color color = Color.white;
         public float characterSize = 1f;
-        public int fontSize;
         public Font font;
         public TextAnchor anchor;
         public bool richText = true;
@@ -148,11 +145,7 @@ namespace UnityEngine
         }
     }
 
-    public class TextAsset : Object
-    {
-        public string text = "";
-        public byte[] bytes = new byte[0];
-    }
+    public class TextAsset : Object { }
 
     public class Material : Object
     {
@@ -163,7 +156,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => _Textures[name] = value;
         public Texture GetTexture(string name) => _Textures.TryGetValue(name, out var t) ? t : null;
         public void SetFloat(string name, float value) => _Floats[name] = value;
-        public float GetFloat(string name) => _Floats.TryGetValue(name, out var f) ? f : 0f;
 
         internal Material Copy()
         {
@@ -178,12 +170,11 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         float? _Aspect;
 
         public float aspect { get => _Aspect ?? (float)Screen.width / Screen.height; set => _Aspect = value; }
 
-        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
@@ -221,7 +212,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics2D

@@ -14,17 +14,15 @@ namespace UnityEngine
     {
         static float _FrameDelta;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { deltaTime = time = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
         // Inside FixedUpdate, deltaTime is the fixed step, as in the engine.
         internal static void BeginFixed() { deltaTime = fixedDeltaTime; }
         internal static void BeginFrame(float unscaled)
         {
-            unscaledDeltaTime = unscaled;
             _FrameDelta = unscaled * timeScale;
             deltaTime = _FrameDelta;
             time += _FrameDelta;
@@ -76,7 +74,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) => _Down.Contains(key);
-        public static bool GetKey(KeyCode key) => _Held.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && _MouseDown;
         public static bool GetMouseButton(int button) => button == 0 && _Mouse;
         public static int touchCount => _Touches.Count;
@@ -150,14 +147,16 @@ namespace UnityEngine
 
         internal static void Reload() { _Values = null; }
 
+        static void Write() => File.WriteAllText(_Path, JsonSerializer.Serialize(_Values, new JsonSerializerOptions { WriteIndented = true }));
+
         static void Set(string key, object value)
         {
             Values[key] = JsonSerializer.SerializeToElement(value);
-            File.WriteAllText(_Path, JsonSerializer.Serialize(_Values, new JsonSerializerOptions { WriteIndented = true }));
+            Write();
         }
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) File.WriteAllText(_Path, JsonSerializer.Serialize(_Values)); }
+        public static void DeleteKey(string key) { if (Values.Remove(key)) Write(); }
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) =>
@@ -171,7 +170,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => EngineLoop.Report(e);
     }
 
     /// <summary>A real HTTP request: GET, or POST when there is a body; a coroutine waits until it is done.</summary>

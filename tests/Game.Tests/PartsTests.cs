@@ -56,8 +56,8 @@ public class PartsTests
         Kit.Frames(120);
         Assert.Equal(0.325f, scale._Balance, 2);
         Assert.True(scale.IsOver());
-        Assert.InRange(scale._ShoulderPivot.localRotation.eulerAngles.z, 340f, 341f);
-        Assert.Equal(0f, scale._LeftPivot.rotation.eulerAngles.z, 2);
+        Assert.Equal(-Mathf.Sin(0.325f * 60 * Mathf.Deg2Rad), (scale._ShoulderPivot.localRotation * Vector3.right).y, 2);
+        Assert.Equal(0f, (scale._LeftPivot.rotation * Vector3.right).y, 3);
 
         scale.Reset();
         Assert.False(scale.IsOver());
