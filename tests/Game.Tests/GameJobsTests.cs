@@ -160,7 +160,8 @@ public class GameJobsTests
         Assert.Equal(new[] { "Ann", "You" }, rows.Select(r => r._Name.text));
         Assert.Equal("2.", rows[1]._Rank.text);
         Assert.Equal(boards._Leaderboard._PlayerColor, rows[1]._Name.color);
-        Assert.Equal(1, PlayerPrefs.GetInt("Weekly2nd"));
+        Assert.NotEqual(boards._Leaderboard._PlayerColor, rows[0]._Name.color);
+        Assert.Equal((0, 1), (PlayerPrefs.GetInt("Weekly1st"), PlayerPrefs.GetInt("Weekly2nd")));
         Assert.Contains("ends in", boards._Leaderboard._Countdown.text);
         Assert.True(boards._Leaderboard._HaventPlayed.activeSelf);
         Assert.Equal("Ann", boards._HallOfFame._Groups[0]._Rows[0]._Name.text);

@@ -14,10 +14,11 @@ public sealed class Kit : IDisposable
     public readonly FUIRoot UI;
     public readonly Camera Camera;
     public readonly FUIAtlas Atlas;
+    readonly string _DataDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
     public Kit()
     {
-        EngineLoop.Reset(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+        EngineLoop.Reset(_DataDir);
         Root = new GameObject("Kit").transform;
         Root.gameObject.SetActive(false);
         var cameraObject = Add("Camera", 0, 0);
@@ -91,7 +92,11 @@ public sealed class Kit : IDisposable
         Frames(1);
     }
 
-    public void Dispose() => EngineLoop.Reset(null);
+    public void Dispose()
+    {
+        EngineLoop.Reset(null);
+        if (Directory.Exists(_DataDir)) Directory.Delete(_DataDir, true);
+    }
 }
 
 /// <summary>The target of widget events in the toolkit tests: keeps what it was sent.</summary>

@@ -109,5 +109,6 @@ public sealed class Run : IDisposable
         Console.SetOut(_Out);
         EngineLoop.Reset(DataDir);
         Server.Dispose();
+        if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
     }
 }
