@@ -12,6 +12,7 @@ public class GameJobsTests
     {
         using var run = new Run(intro: false);
         run.Server.FirstAd = 7;
+        run.Server.MinSecondsBetweenAds = 77;
         run.Start();
         string log = run.Log;
 
@@ -19,7 +20,8 @@ public class GameJobsTests
         Assert.True(log.IndexOf("play fall") < log.IndexOf("play impact"));
         Assert.Contains("music music-menu", log);
         Assert.True(Adligator.Badge.shown);
-        Assert.Equal(7, run.Logic._PersistentData._ConfigFirstAd);
+        Assert.Equal((7, 4, 77), (PlayerPrefs.GetInt("ConfigFirstAd"), PlayerPrefs.GetInt("ConfigNextAd"), PlayerPrefs.GetInt("ConfigSecondsBetweenAds")));
+        Assert.Equal(77, run.Logic._Advertising.get_SecondsBetweenAds);
         Assert.False(run.Logic._Fade.activeSelf);
         Assert.Contains("image TapToPlayPlane", run.Player.Look());
         Assert.Contains("clickable: TapZone, SettingsButton, ShopButton, LeaderboardsButton", run.Player.Look());
@@ -149,7 +151,7 @@ public class GameJobsTests
     public void Leaderboards_ShowTheWeekFromTheServer_WithTheOwnRowAsYou_AndTheHallOfFame()
     {
         using var run = new Run();
-        run.Logic._BackendHelper.SubmitResult("someone-else", "Ann", 500, System.DateTime.Now, "AND", "", null);
+        run.Logic._BackendHelper.SubmitResult("someone-else", "Ann", 0, System.DateTime.Now, "AND", "", null);
         run.PlayRound();
         run.BackToMenu();
         var boards = run.Logic._Leaderboards;
@@ -157,15 +159,15 @@ public class GameJobsTests
         run.Click("LeaderboardsButton");
         run.Player.Wait(1);
         var rows = boards._Leaderboard._Rows;
-        Assert.Equal(new[] { "Ann", "You" }, rows.Select(r => r._Name.text));
-        Assert.Equal("2.", rows[1]._Rank.text);
-        Assert.Equal(boards._Leaderboard._PlayerColor, rows[1]._Name.color);
-        Assert.NotEqual(boards._Leaderboard._PlayerColor, rows[0]._Name.color);
-        Assert.Equal((0, 1), (PlayerPrefs.GetInt("Weekly1st"), PlayerPrefs.GetInt("Weekly2nd")));
+        Assert.Equal(new[] { "You", "Ann" }, rows.Select(r => r._Name.text));
+        Assert.Equal(("1.", "2."), (rows[0]._Rank.text, rows[1]._Rank.text));
+        Assert.Equal(boards._Leaderboard._PlayerColor, rows[0]._Name.color);
+        Assert.NotEqual(boards._Leaderboard._PlayerColor, rows[1]._Name.color);
+        Assert.Equal((1, 0), (PlayerPrefs.GetInt("Weekly1st"), PlayerPrefs.GetInt("Weekly2nd")));
         Assert.Contains("ends in", boards._Leaderboard._Countdown.text);
         Assert.True(boards._Leaderboard._HaventPlayed.activeSelf);
-        Assert.Equal("Ann", boards._HallOfFame._Groups[0]._Rows[0]._Name.text);
-        Assert.False(run.Logic._PersistentData._HallOfFamer);
+        Assert.Equal("You", Assert.Single(Assert.Single(boards._HallOfFame._Groups)._Rows)._Name.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("HallOfFamer"));
 
         run.Player.Swipe(left: true);
         Assert.Equal(1f, boards._CurrentItem);
