@@ -332,7 +332,7 @@ namespace Play
             idle._EaseOutPeriod = 0.3f;
             guy._IdleAnimation = idle;
 
-            var shadow = Sprite("Shadow", root, 0, -480, 200, 20, new Color(0, 0, 0, 0.3f)).gameObject.AddComponent<CGuyShadow>();
+            Sprite("Shadow", root, 0, -480, 200, 20, new Color(0, 0, 0, 0.3f)).gameObject.AddComponent<CGuyShadow>();
         }
 
         CSimplestIK Limb(string name, Transform body, Transform guy, Vector3 start, Vector3 joint, Vector3 end, bool bendRight, out Transform endBone)
