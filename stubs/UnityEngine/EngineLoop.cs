@@ -310,7 +310,7 @@ namespace UnityEngine
         static bool Serialized(FieldInfo f) => f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 
         internal static bool IsSerializableClass(Type t) =>
-            t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+            t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
             && t != typeof(string) && !t.IsArray && t.GetConstructor(Type.EmptyTypes) != null && !(t.Namespace ?? "").StartsWith("System");
 
         internal static void FillDefaults(object target, int depth = 0)
