@@ -167,7 +167,8 @@ namespace UnityEngine
             bool found = false;
             foreach (var b in g._Components.OfType<MonoBehaviour>().ToList())
             {
-                MethodInfo m = Find(b.GetType(), method, withValue ? 1 : 0) ?? (withValue ? null : Find(b.GetType(), method, 1));
+                // A value may also go to a method that takes none, as in the engine.
+                MethodInfo m = (withValue ? Find(b.GetType(), method, 1) : null) ?? Find(b.GetType(), method, 0);
                 if (m == null) continue;
                 found = true;
                 try { m.Invoke(b, m.GetParameters().Length == 1 ? new[] { value } : null); }

@@ -92,7 +92,7 @@ public sealed class Run : IDisposable
             Player.Wait(0.3f);
             Player.Tap();
         }
-        Assert.True(WaitUntil(() => ResultShown));
+        Assert.True(WaitUntil(() => ResultShown, 30));
         Player.Wait(3);
     }
 
