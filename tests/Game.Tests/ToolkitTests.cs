@@ -391,10 +391,10 @@ public class ToolkitTests
     // Scrolling and switches
 
     [Fact]
-    public void Scrollview_ResistsPastItsRange_CarriesMomentum_AndSpringsBack()
+    public void Scrollview_DraggedThroughTheRoot_ResistsPastItsRange_CarriesMomentum_AndSpringsBack()
     {
         using var kit = new Kit();
-        var view = kit.Add("Scroll", 0, 0).AddComponent<CScrollview>();
+        var view = kit.Widget<CScrollview>("Scroll", 0, 0);
         view._Direction = EScrollDirection.VERTICAL;
         view._Range = new Vector2(0, 300);
         view._MomentumDamping = 5;
@@ -406,18 +406,15 @@ public class ToolkitTests
         bar.Setup(100, 100);
         Assert.Equal(25f, bar._Slider._Height);
 
-        view.StartDrag();
-        view.Drag(new Vector2(0, 150));
-        Kit.Frames(1);
+        kit.Press(0, 0);
+        kit.Move(0, 150);
         Assert.Equal(150f, view.transform.localPosition.y);
         Assert.Equal(-37.5f, bar._Slider.transform.localPosition.y);
-        view.Drag(new Vector2(0, 250));
-        Kit.Frames(1);
+        kit.Move(0, 400);
         Assert.Equal(320f, view.transform.localPosition.y, 3);
 
-        view.EndDrag();
+        kit.Release();
         Assert.True(view.GetMomentum() > 0);
-        Kit.Frames(2);
         Assert.True(view.transform.localPosition.y > 320f);
         Kit.Frames(240);
         Assert.Equal(300f, view.transform.localPosition.y, 0);
@@ -425,11 +422,11 @@ public class ToolkitTests
     }
 
     [Fact]
-    public void SlideButton_SetJumps_TapAnimatesAcross_AndADragSettlesOnTheNearerSide()
+    public void SlideButton_ThroughTheRoot_TapToggles_AndADragSettlesOnTheNearerSide()
     {
         using var kit = new Kit();
         var receiver = kit.Receiver();
-        var slide = kit.Add("Slide", 0, 0).AddComponent<CSlideButton>();
+        var slide = kit.Widget<CSlideButton>("Slide", 0, 0, 200, 50);
         slide._OnBackground = kit.Sprite<FUISprite>("OnBackground", 0, 0);
         slide._OffBackground = kit.Sprite<FUISprite>("OffBackground", 0, 0);
         slide._Slider = kit.Sprite<FUISprite>("Knob", 0, 0);
@@ -439,21 +436,26 @@ public class ToolkitTests
         slide.Set(true);
         Assert.Equal(20f, slide._Slider.transform.localPosition.x);
         Assert.False(slide._OffBackground.gameObject.activeSelf);
-        slide.Click();
+        kit.Click(0, 0);
         Kit.Frames(15);
         Assert.Equal(new[] { "changed True", "changed False" }, receiver.Calls);
         Assert.Equal(-20f, slide._Slider.transform.localPosition.x);
 
-        slide.StartDrag();
-        slide.Drag(new Vector2(40, 0));
-        slide.EndDrag();
+        // A short drag falls back off; a long one turns it on and it stays on
+        kit.Press(0, 0);
+        kit.Move(20, 0);
+        kit.Move(40, 0);
+        kit.Release();
         Kit.Frames(15);
         Assert.Equal("changed False", receiver.Calls.Last());
-        slide.StartDrag();
-        slide.Drag(new Vector2(80, 0));
-        slide.EndDrag();
+        Assert.Equal(-20f, slide._Slider.transform.localPosition.x);
+        kit.Press(0, 0);
+        kit.Move(40, 0);
+        kit.Move(80, 0);
+        kit.Release();
         Kit.Frames(15);
         Assert.Equal("changed True", receiver.Calls.Last());
+        Assert.Equal(20f, slide._Slider.transform.localPosition.x);
         Assert.Equal(new Color(1, 1, 1, 1), slide._OnBackground._Color);
     }
 }
