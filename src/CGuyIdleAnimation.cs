@@ -370,10 +370,10 @@ public class CGuyIdleAnimation : MonoBehaviour
 		_Guy._Body.position = CUtils.AddToY( _Guy._BodyPivot.position, -dropValue ) + rotPos * _BodyVector;
 		_Guy._Body.rotation = rotSpine;
 		
-		// The shoulder targets hang off this component's _Body transform, not _Guy._Body, with
-		// their height lowered by _ArmDropAmount times the push.
-		_Guy._ShoulderLeftIK._Target.position = _Body.position + rotSpine * CUtils.WithY(_ArmLeftVector, _ArmLeftVector.y - _Guy._ArmDropAmount * pushValueLeft);
-		_Guy._ShoulderRightIK._Target.position = _Body.position + rotSpine * CUtils.WithY(_ArmRightVector, _ArmRightVector.y - _Guy._ArmDropAmount * pushValueRight);
+		// The shoulder targets hang off the moving _Guy._Body, as the offsets were taken from it,
+		// with their height lowered by _ArmDropAmount times the push.
+		_Guy._ShoulderLeftIK._Target.position = _Guy._Body.position + rotSpine * CUtils.WithY(_ArmLeftVector, _ArmLeftVector.y - _Guy._ArmDropAmount * pushValueLeft);
+		_Guy._ShoulderRightIK._Target.position = _Guy._Body.position + rotSpine * CUtils.WithY(_ArmRightVector, _ArmRightVector.y - _Guy._ArmDropAmount * pushValueRight);
 		
 		Vector3 delta = _Guy._RightGrip.transform.position - _Guy._LeftGrip.transform.position;
 		_Guy._Barbell.transform.position = 0.5f * ( _Guy._LeftGrip.transform.position + _Guy._RightGrip.transform.position ) + new Vector3( -5.0f, 0.0f, 0.0f ); 

@@ -26,6 +26,13 @@ public class GameJobsTests
         Assert.Contains("image TapToPlayPlane", run.Player.Look());
         Assert.Contains("clickable: TapZone, SettingsButton, ShopButton, LeaderboardsButton", run.Player.Look());
         Assert.Empty(EngineLoop.Exceptions);
+
+        // The menu idle sways the body, and the arms' targets keep their place on it.
+        var guy = run.Logic._Guy;
+        float ArmX() => (Quaternion.Inverse(guy._Body.rotation) * (guy._ShoulderLeftIK._Target.position - guy._Body.position)).x;
+        var arm = Enumerable.Range(0, 60).Select(_ => { run.Player.Frames(2); return (ArmX(), guy._Body.position.x); }).ToList();
+        Assert.True(arm.Max(a => a.Item2) - arm.Min(a => a.Item2) > 1f);
+        Assert.True(arm.Max(a => a.Item1) - arm.Min(a => a.Item1) < 0.01f);
     }
 
     [Fact]
