@@ -118,7 +118,7 @@ public class CGuyPose : MonoBehaviour
 		// With no next pose the chain ends here. A chain that loops back on itself never ends.
 		if (_NextPose != null)
  		{
-			yield return StartCoroutine ( _NextPose.DoAnimation () );
+			yield return _NextPose.DoAnimation ();
 		}
 	}
 

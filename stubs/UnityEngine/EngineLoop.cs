@@ -223,6 +223,8 @@ namespace UnityEngine
                 return;
             }
             run.Wait = run.Routine.Current;
+            // A yielded IEnumerator runs as a nested coroutine of the same owner.
+            if (run.Wait is IEnumerator nested) run.Wait = StartCoroutine(run.Owner, nested);
             run.Frame = frameCount;
             if (run.Wait is WaitForSeconds w) run.WaitUntil = Time.time + w.m_Seconds;
         }

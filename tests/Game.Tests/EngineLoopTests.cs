@@ -29,7 +29,7 @@ public class EngineLoopTests
     }
 
     [Fact]
-    public void KillAnimation_StopsARunningPoseWhereItIs()
+    public void KillAnimation_StopsARunningPoseWhereItIs_AndTheRestOfItsChain()
     {
         using var run = StillGuy();
         var guy = run.Logic._Guy;
@@ -38,6 +38,17 @@ public class EngineLoopTests
         guy._FlyRightPose.KillAnimation();
         Vector3 stopped = guy._Body.position;
 
+        run.Player.Wait(0.6f);
+        Assert.Equal(stopped, guy._Body.position);
+        Assert.True((stopped - guy._FlyRightPose._Body.position).magnitude > 50f);
+
+        // Killing the first pose of a chain of three stops the third pose too.
+        guy._JumpUpPose._NextPose = guy._FlyLeftPose;
+        guy._FlyLeftPose._NextPose = guy._FlyRightPose;
+        guy._JumpUpPose.Animate();
+        run.Player.Wait(0.9f);
+        guy._JumpUpPose.KillAnimation();
+        stopped = guy._Body.position;
         run.Player.Wait(0.6f);
         Assert.Equal(stopped, guy._Body.position);
         Assert.True((stopped - guy._FlyRightPose._Body.position).magnitude > 50f);
