@@ -125,7 +125,7 @@ public class CInputManager : MonoBehaviour
     {
       var touch = Input.GetTouch(i);
 
-      if ((touch.phase == TouchPhase.Began) || (touch.phase == TouchPhase.Moved))
+      if ((touch.phase == TouchPhase.Began) || (touch.phase == TouchPhase.Moved) || (touch.phase == TouchPhase.Stationary))
       {
         var inputTouch = GetTouch(touch.fingerId);
 

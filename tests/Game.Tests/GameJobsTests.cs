@@ -145,6 +145,15 @@ public class GameJobsTests
         Assert.Equal(0, PlayerPrefs.GetInt("item.headband"));
 
         run.Player.Swipe(left: false);
+        // A finger that rests for a frame in the middle of its swipe still turns one item.
+        foreach (var (x, phase) in new[] { (360, TouchPhase.Began), (290, TouchPhase.Moved), (290, TouchPhase.Stationary), (220, TouchPhase.Moved), (150, TouchPhase.Moved), (150, TouchPhase.Ended) })
+        {
+            Input.SetTouches(new Touch { fingerId = 1, phase = phase, position = new Vector2(x, 400) });
+            run.Player.Frames(1);
+        }
+        Input.SetTouches();
+        Assert.Equal(2, shop._CurrentItem);
+        run.Player.Swipe(left: false);
         run.Click("ShopPrevButton");
         Assert.Equal(0, shop._CurrentItem);
         run.Click("RestoreButton");
