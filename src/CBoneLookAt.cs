@@ -8,6 +8,7 @@ public class CBoneLookAt : MonoBehaviour
 
     bool                 _Initialized;
     Vector3              _Bone;
+    Quaternion           _Rotation;
 
     public void Init()
     {
@@ -17,6 +18,7 @@ public class CBoneLookAt : MonoBehaviour
         // The rest direction is captured once, flattened to the XY plane, and FromToRotation uses
         // it as the reference.
         _Bone = (_End.position - _Joint.position).WithZ(0f);
+        _Rotation = _Joint.rotation;
 
         _Initialized = true;
     }
@@ -31,8 +33,8 @@ public class CBoneLookAt : MonoBehaviour
     {
         Vector3 target = (_Target.position - _Joint.position).WithZ(0f);
 
-        // The rotation is set in world space from rest to target, so it replaces any earlier
-        // rotation.
-        _Joint.rotation = Quaternion.FromToRotation(_Bone, target);
+        // The rotation is set in world space, turning the rest rotation from the rest direction to
+        // the target, so it replaces any earlier rotation.
+        _Joint.rotation = Quaternion.FromToRotation(_Bone, target) * _Rotation;
     }
 }

@@ -13,6 +13,8 @@ public class CSimplestIK : MonoBehaviour
     float                _Bone1Length;
     Vector3              _Bone0;
     Vector3              _Bone1;
+    Quaternion           _StartRotation;
+    Quaternion           _JointRotation;
 
     public void Init()
     {
@@ -26,6 +28,9 @@ public class CSimplestIK : MonoBehaviour
 
         _Bone0Length = _Bone0.magnitude;
         _Bone1Length = _Bone1.magnitude;
+
+        _StartRotation = _Start.rotation;
+        _JointRotation = _Joint.rotation;
 
         _Initialized = true;
     }
@@ -59,12 +64,13 @@ public class CSimplestIK : MonoBehaviour
             float s_a0 = s - _Bone0Length;
             float s_a1 = s - _Bone1Length;
             float s_c = s - targetLength;
-            float area = Mathf.Sqrt(s * s_a0 * s_a1 * s_c);
+            // A target nearer than the bones' length difference leaves no triangle; the area is 0.
+            float area = Mathf.Sqrt(Mathf.Max(0f, s * s_a0 * s_a1 * s_c));
             // h is the apex height; for sides 3, 4 and 5, s is 6, the area is 6, and h is 2.4.
             float h = 2f * area / targetLength;
 
-            // Pythagorean
-            float bn = Mathf.Sqrt(_Bone0Length * _Bone0Length - h * h);
+            // Pythagorean; bn is negative when the angle at the start is obtuse
+            float bn = Mathf.Sqrt(_Bone0Length * _Bone0Length - h * h) * Mathf.Sign(_Bone0Length * _Bone0Length + targetLength * targetLength - _Bone1Length * _Bone1Length);
 
             // The joint lies bn along the target line and h to the side.
             target0 = normalTarget * bn + bendDirection * h;
@@ -77,9 +83,9 @@ public class CSimplestIK : MonoBehaviour
             target1 = normalTarget * _Bone1Length;
         }
 
-        // Rotate joints
-        _Start.rotation = Quaternion.FromToRotation(_Bone0, target0);
-        _Joint.rotation = Quaternion.FromToRotation(_Bone1, target1);
+        // Rotate joints from their rest rotations
+        _Start.rotation = Quaternion.FromToRotation(_Bone0, target0) * _StartRotation;
+        _Joint.rotation = Quaternion.FromToRotation(_Bone1, target1) * _JointRotation;
     }
 
     private void OnDrawGizmos()
@@ -106,11 +112,11 @@ public class CSimplestIK : MonoBehaviour
             float s_a0 = s - _Bone0Length;
             float s_a1 = s - _Bone1Length;
             float s_c = s - targetLength;
-            float area = Mathf.Sqrt(s * s_a0 * s_a1 * s_c);
+            float area = Mathf.Sqrt(Mathf.Max(0f, s * s_a0 * s_a1 * s_c));
             float h = 2f * area / targetLength;
 
-            // Pythagorean
-            float bn = Mathf.Sqrt(_Bone0Length * _Bone0Length - h * h);
+            // Pythagorean; bn is negative when the angle at the start is obtuse
+            float bn = Mathf.Sqrt(_Bone0Length * _Bone0Length - h * h) * Mathf.Sign(_Bone0Length * _Bone0Length + targetLength * targetLength - _Bone1Length * _Bone1Length);
 
             target0 = normalTarget * bn + bendDirection * h;
             target1 = target - target0;

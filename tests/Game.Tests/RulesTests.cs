@@ -73,7 +73,7 @@ public class RulesTests
     }
 
     [Fact]
-    public void SimplestIK_PutsTheEndOnAReachableTarget_AndStretchesTowardsOneOutOfReach()
+    public void SimplestIK_PutsTheEndOnAReachableTarget_StretchesTowardsOneOutOfReach_AndKeepsTheRestRotations()
     {
         Fresh();
         var root = new GameObject("Rig").transform;
@@ -91,6 +91,29 @@ public class RulesTests
         target.position = new Vector3(0, 10, 0);
         Frames(3);
         Assert.True((end.position - new Vector3(0, 7, 0)).magnitude < 0.01f, end.position.ToString());
+
+        // Bones turned at rest, and a target so near that the angle at the start is obtuse.
+        var turned = Obj("Turned", root, 20, 0).transform;
+        turned.rotation = Quaternion.AngleAxis(90, Vector3.forward);
+        var knee = Obj("Knee", turned, 3, 0).transform;
+        var foot = Obj("Foot", knee, 4, 0).transform;
+        var lookAt = Obj("LookAt", root, 40, 0).transform;
+        lookAt.rotation = Quaternion.AngleAxis(30, Vector3.forward);
+        var tip = Obj("Tip", lookAt, 0, -4).transform;
+        var leg = turned.gameObject.AddComponent<CSimplestIK>();
+        leg._Start = turned; leg._Joint = knee; leg._End = foot; leg._Target = Obj("LegTarget", root, 22, 0).transform;
+        var look = lookAt.gameObject.AddComponent<CBoneLookAt>();
+        look._Joint = lookAt; look._End = tip; look._Target = Obj("LookTarget", root, 0, 0).transform;
+        look._Target.position = tip.position;
+        Frames(3);
+        Assert.True((foot.position - new Vector3(22, 0, 0)).magnitude < 0.01f, foot.position.ToString());
+        Assert.Equal(4f, (foot.position - knee.position).magnitude, 3);
+        Assert.True((tip.position - look._Target.position).magnitude < 0.01f, tip.position.ToString());
+
+        // Nearer than the bones' length difference, the leg folds towards the target.
+        leg._Target.position = new Vector3(20.5f, 0, 0);
+        Frames(3);
+        Assert.True((foot.position - new Vector3(21, 0, 0)).magnitude < 0.01f, foot.position.ToString());
     }
 
     [Fact]
