@@ -61,7 +61,7 @@ public class FUIEditorGrid : FUILayout
         float height = _CellHeight * (_Columns > 0 ? currentIndex / _Columns + (currentIndex > 0 && currentIndex % _Columns != 0 ? 1 : 0) : 1);
         _Dimensions = new Rect(0f,
             -height,
-            _CellWidth * (_Columns > 0 && currentIndex >= _Columns ? _Columns + 1 : currentIndex),
+            _CellWidth * (_Columns > 0 && currentIndex >= _Columns ? _Columns : currentIndex),
             height);
         base.Layout();
     }

@@ -30,7 +30,7 @@ public class FUIRadialSprite : MonoBehaviour
 
 	private void Start()
 	{
-		_Sprite = _Atlas.GetSprite(_SpriteGUID);
+		if (_Atlas != null) _Sprite = _Atlas.GetSprite(_SpriteGUID);
 		CreateMesh();
 	}
 
@@ -47,14 +47,14 @@ public class FUIRadialSprite : MonoBehaviour
 			// The pie centre is the mesh origin, so CENTER needs no offset and the other anchors
 			// move the centre, not a corner.
 			case EAnchor.CENTER: offset = new Vector3(0f, 0f, 0f); break;
-			case EAnchor.TOP_LEFT: offset = new Vector3(0f, -_Height, 0f); break;
-			case EAnchor.TOP: offset = new Vector3(-_Width/2f, -_Height, 0f); break;
-			case EAnchor.TOP_RIGHT: offset = new Vector3(-_Width, -_Height, 0f); break;
-			case EAnchor.LEFT: offset = new Vector3(0f, -_Height/2f, 0f); break;
-			case EAnchor.RIGHT: offset = new Vector3(-_Width, -_Height/2f, 0f); break;
-			case EAnchor.BOTTOM_LEFT: offset = new Vector3(0f, 0f, 0f); break;
-			case EAnchor.BOTTOM: offset = new Vector3(-_Width/2f, 0f, 0f); break;
-			case EAnchor.BOTTOM_RIGHT: offset = new Vector3(-_Width, 0f, 0f); break;
+			case EAnchor.TOP_LEFT: offset = new Vector3(_Width/2f, -_Height/2f, 0f); break;
+			case EAnchor.TOP: offset = new Vector3(0f, -_Height/2f, 0f); break;
+			case EAnchor.TOP_RIGHT: offset = new Vector3(-_Width/2f, -_Height/2f, 0f); break;
+			case EAnchor.LEFT: offset = new Vector3(_Width/2f, 0f, 0f); break;
+			case EAnchor.RIGHT: offset = new Vector3(-_Width/2f, 0f, 0f); break;
+			case EAnchor.BOTTOM_LEFT: offset = new Vector3(_Width/2f, _Height/2f, 0f); break;
+			case EAnchor.BOTTOM: offset = new Vector3(0f, _Height/2f, 0f); break;
+			case EAnchor.BOTTOM_RIGHT: offset = new Vector3(-_Width/2f, _Height/2f, 0f); break;
 			}
 			Mesh mesh = CUtils.GetMeshForEdit(_MeshFilter);
 			Vector2 uv_offset = new Vector2(_Sprite._Offset.x / _Atlas._TextureWidth, _Sprite._Offset.y / _Atlas._TextureHeight);

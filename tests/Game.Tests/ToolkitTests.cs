@@ -262,6 +262,11 @@ public class ToolkitTests
 
         radial.Setup(0, 30);
         Assert.Equal(3, radial.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+
+        // Anchored at its top-left corner, the rectangle lies right of and below the origin.
+        radial._Anchor = EAnchor.TOP_LEFT;
+        radial.Setup(0, 100);
+        Assert.True(radial.GetComponent<MeshFilter>().sharedMesh.vertices[0] == new Vector3(50, -50) && radial.GetComponent<MeshFilter>().sharedMesh.vertices[2] == new Vector3(100, 0));
     }
 
     [Fact]
@@ -357,7 +362,7 @@ public class ToolkitTests
         grid.Layout();
         Assert.Equal(new Vector3(10, -20, 0), grid.transform.GetChild(3).localPosition);
         Assert.Equal(new Vector3(0, -40, 0), grid.transform.GetChild(4).localPosition);
-        Assert.Equal(60f, grid._Dimensions.height);
+        Assert.Equal((20f, 60f), (grid._Dimensions.width, grid._Dimensions.height));
         Assert.Equal("Cell 04", grid.transform.GetChild(4).name);
     }
 
