@@ -99,9 +99,9 @@ public class FUIRoot : MonoBehaviour
 	/// </summary>
 	private void ProcessMultitouch(int touchId, Vector3 touchPosition)
 	{
-		// Touch id 0 is kept out of the collection of unused locked widgets
+		// This touch's id is kept out of the collection of unused locked widgets
 		// This method is only called for touches that still exist (began, moved or stationary)
-		_UnusedLockedWidgetIds.Remove(0);
+		_UnusedLockedWidgetIds.Remove(touchId);
 
 		Vector3 worldTouchPosition = _Camera.GetComponent<Camera>().ScreenToWorldPoint(touchPosition);
 		Vector3 gameTouchPosition = _GameCamera.ScreenToWorldPoint(touchPosition);
@@ -161,10 +161,9 @@ public class FUIRoot : MonoBehaviour
 
 			if (multitouchWidget != null)
 			{
-				if (multitouchWidget.Lock(gameTouchPosition))
+				// A finger that the UI raycast above already locked keeps that lock only.
+				if (!_LockedWidgets.ContainsKey(touchId) && multitouchWidget.Lock(gameTouchPosition))
 				{
-					// If the UI raycast above already locked this finger, this second Add on the
-					// same key throws.
 					_LockedWidgets.Add(touchId, multitouchWidget);
 				}
 

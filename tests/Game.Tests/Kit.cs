@@ -109,6 +109,16 @@ public class Receiver : MonoBehaviour
     void Focused(bool value) => Calls.Add("focused " + value);
 }
 
+/// <summary>A multitouch widget that keeps the finger that touches it, and what FUIRoot sends it.</summary>
+public class LockWidget : FUIMultitouchWidget
+{
+    public List<string> Events = new List<string>();
+
+    public override bool Lock(Vector3 position) { Events.Add("lock"); return true; }
+    public override void OnLockedTouch(Vector3 position) => Events.Add($"touch {position.x:0} {position.y:0}");
+    public override void Unlock() => Events.Add("unlock");
+}
+
 /// <summary>A widget that keeps the drag events FUIRoot gives it.</summary>
 public class DragWidget : FUIWidget
 {

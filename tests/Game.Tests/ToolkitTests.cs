@@ -178,7 +178,7 @@ public class ToolkitTests
     }
 
     [Fact]
-    public void MultitouchButton_IsPressedWhileATouchHoldsIt_AndTintsUntilTheTouchEnds()
+    public void Multitouch_AButtonIsPressedAndTintedWhileATouchHoldsIt_AndALockingWidgetKeepsItsFingerUntilItLifts()
     {
         using var kit = new Kit();
         var button = kit.Widget<FUIMultitouchButton>("Multi", 0, 0);
@@ -195,6 +195,18 @@ public class ToolkitTests
 
         kit.Touch(200, 200, TouchPhase.Began);
         Assert.Equal(Color.white, button._Sprite._Color);
+
+        // A widget that locks the finger gets its positions until it lifts; the game-layer widget
+        // under it is not locked as well.
+        var ui = kit.Widget<LockWidget>("Lock", 0, 300);
+        var game = kit.Widget<LockWidget>("GameLock", 0, 300, layer: 0);
+        kit.Touch(0, 300, TouchPhase.Began);
+        kit.Touch(0, 300, TouchPhase.Stationary);
+        kit.Touch(150, 300, TouchPhase.Moved);
+        kit.Touch(150, 300, TouchPhase.Ended);
+        Assert.Equal(new[] { "lock", "touch 0 300", "touch 150 300", "unlock" }, ui.Events);
+        Assert.Empty(game.Events);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     // Drawing and layout
