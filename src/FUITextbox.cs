@@ -23,6 +23,7 @@ public class FUITextbox: FUIWidget
 	public bool				_Password;
 	
 	private bool 			_Focus = false;
+	private bool 			_Started = false;
 	private int				_CursorPosition = 0;
 	
 	private  string			_Value = string.Empty;
@@ -32,11 +33,12 @@ public class FUITextbox: FUIWidget
 	// Use this for initialization
 	void Start ()
 	{
-		// If no default text is set, the label's current text is used as default string.
-		if ( string.IsNullOrEmpty(_DefaultText) )
+		// If no default text is set, the label's first text is used as default string.
+		if ( !_Started && string.IsNullOrEmpty(_DefaultText) )
 		{
 			_DefaultText = _Label.text;
 		}
+		_Started = true;
 	}
 	
 	public override void OnClick()
@@ -78,6 +80,7 @@ public class FUITextbox: FUIWidget
 				if ( _Keyboard.done )
 				{
 					SetFocus(false);	
+					SetText(_Value);
 				}
 			}
 		}

@@ -175,6 +175,18 @@ public class ToolkitTests
         kit.Click(300, 300);
         Assert.Equal("focused False", receiver.Calls.Last());
         Assert.Equal(Color.white, box._Label.color);
+
+        // With no default text and an empty label, a typed value that is cleared shows nothing.
+        var plain = kit.Widget<FUITextbox>("Plain", 0, 200, 200, 60);
+        plain._Label = kit.Add("PlainLabel", 0, 0, plain.transform).AddComponent<TextMesh>();
+        plain._ClampSize = 500;
+        Kit.Frames(1);
+        kit.Click(0, 200);
+        TouchScreenKeyboard.current.text = "abc";
+        TouchScreenKeyboard.current.done = true;
+        Kit.Frames(1);
+        plain.SetText("");
+        Assert.Equal("", plain._Label.text);
     }
 
     [Fact]
