@@ -153,7 +153,7 @@ public class CBackgroundAnimation : FUISpriteBase, IFUICameraListener
         do 
         {
             bTexture = _BackgroundTextures[UnityEngine.Random.Range(0, _BackgroundTextures.Count)];
-        }while(bTexture == aTexture);
+        }while(bTexture == aTexture && _BackgroundTextures.Exists(t => t != aTexture));
 
         _Background.gameObject.SetActive(false); 
         _BackgroundBlend.GetComponent<Renderer>().material.SetTexture("_TextureA", aTexture);

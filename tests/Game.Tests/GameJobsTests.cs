@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using AssemblyCSharp;
 using UnityEngine;
 using Xunit;
@@ -62,6 +65,12 @@ public class GameJobsTests
         Assert.Equal("3", logic._CountText.text);
         Assert.NotEqual(0f, logic._Guy._Lean);
         Assert.True(run.WaitUntil(() => run.ResultShown, 15));
+
+        // With no other background to blend to, the next round still starts.
+        run.Player.Wait(3);
+        run.BackToMenu();
+        logic._Background._BackgroundTextures = new List<Texture> { logic._Background._Background.GetComponent<Renderer>().material.mainTexture };
+        Assert.True(Task.Run(run.StartRound).Wait(TimeSpan.FromSeconds(30)));
     }
 
     [Fact]
