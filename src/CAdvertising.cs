@@ -26,8 +26,13 @@ public class CAdvertising : CInteractionBase
         _SecondsBetweenAds = secondsBetweenAds;
         _ShowInterstitials = interstitialNotVideo;
 
+#if UNITY_IOS
+        applicationKey = _IOSApplicationKey;
+        unityAdsApplicationId = _IOSUnityAdsApplicationId;
+#else
         applicationKey = _AndroidApplicationKey;
         unityAdsApplicationId = _AndroidUnityAdsApplicationId;
+#endif
 
         Supersonic.Agent.start();
         // Unity Ads is initialised in both modes because ShowAd falls back to it when Supersonic
