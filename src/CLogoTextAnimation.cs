@@ -43,7 +43,7 @@ public class CLogoTextAnimation : MonoBehaviour {
     while (phase < 1f)
     {
       phase = CUtils.UpdateProgress(phase, _FadeTime);
-      _Logo.ChangeColor(CUtils.WithAlpha(Color.white, 1f - phase * _Alpha));
+      _Logo.ChangeColor(CUtils.WithAlpha(Color.white, (1f - phase) * _Alpha));
       yield return 0;
     }
 
