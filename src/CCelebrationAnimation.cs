@@ -68,7 +68,7 @@ public class CCelebrationAnimation : MonoBehaviour
                     // Throws if _Prefabs is empty, and each prefab must carry a
                     // CCelebrationAnimationItem.
                     var randomPrefab = _Prefabs[Random.Range(0, _Prefabs.Count)];
-                    var newItem = Instantiate(randomPrefab) as GameObject;
+                    var newItem = Instantiate(randomPrefab);
                     var newItemScript = newItem.GetComponent<CCelebrationAnimationItem>();
 
                     _Items.Add(newItemScript);

@@ -24,7 +24,7 @@ public class CGameOverGameLogicState : CGameLogicState
         _GameLogic.StartCoroutine( FallAnimation() );
 
         AudioController.Stop( "music-game", 0.5f );
-        GA.API.Design.NewEvent( "Player:GameOver", (float) _GameLogic.GetScore() );
+        GA.API.Design.NewEvent( "Player:GameOver", _GameLogic.GetScore() );
     }
 
     public override void Deactivate()

@@ -30,7 +30,7 @@ public class CHallOfFame : CInteractionBase
 
 		// Asks for 10 entries. The reply arrives later through OnHofCompleted, which lays out rows
 		// from the cleared height.
-		_GameLogic._BackendHelper.Hof ( _GameLogic._UUID, 10, new CBackendHelper.OnRequestCompleted(OnHofCompleted) );
+		_GameLogic._BackendHelper.Hof ( _GameLogic._UUID, 10, OnHofCompleted );
 	}
 	
 	public void Clear ()
@@ -46,7 +46,7 @@ public class CHallOfFame : CInteractionBase
 
 	public CHallOfFameGroup AddGroup ( int victoryCount )
 	{
-		GameObject go = (GameObject)Instantiate (_GroupPrefab);
+		GameObject go = Instantiate (_GroupPrefab);
 		
 		CHallOfFameGroup group = go.GetComponent <CHallOfFameGroup>();
 		group.transform.parent = _ItemsHandle.transform;

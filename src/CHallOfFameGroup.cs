@@ -17,7 +17,7 @@ public class CHallOfFameGroup : CInteractionBase
   public void AddRow(string name, int score, bool isPlayer)
   {
   
-    GameObject pref = (GameObject)GameObject.Instantiate(_GameLogic._Leaderboards._HallOfFame._RowPrefab);
+    GameObject pref = GameObject.Instantiate(_GameLogic._Leaderboards._HallOfFame._RowPrefab);
     CHallOfFameRow row = pref.GetComponent<CHallOfFameRow>();
     row.transform.parent = _ItemsHandle.transform;
     row.transform.localPosition = new Vector3(0f, -_GameLogic._Leaderboards._HallOfFame._RowHeight * _Rows.Count, 0f);

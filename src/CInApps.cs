@@ -61,13 +61,13 @@ public class CInApps : MonoBehaviour
   public void RequestProducts()
   {
     Debug.Log("INAPPS - RequestProducts");
-    Prime31.IAP.requestProductData(_IOSProductIds, _AndroidSkus, new Action<List<Prime31.IAPProduct>>(OnProductDataReceived));
+    Prime31.IAP.requestProductData(_IOSProductIds, _AndroidSkus, OnProductDataReceived);
   }
 
   public void RestorePurchases()
   {
     Debug.Log("INAPPS - RestorePurchases");
-    Prime31.IAP.restoreCompletedTransactions(new Action<string>(OnRestorePurchasesCompleted));
+    Prime31.IAP.restoreCompletedTransactions(OnRestorePurchasesCompleted);
   }
 
   private void OnProductDataReceived(List<Prime31.IAPProduct> productList)

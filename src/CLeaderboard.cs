@@ -40,7 +40,7 @@ public class CLeaderboard : CInteractionBase
   public void AddRow(int rank, string name, int score, bool isPlayer)
   {
   
-    GameObject pref = (GameObject)GameObject.Instantiate(_RowPrefab);
+    GameObject pref = GameObject.Instantiate(_RowPrefab);
     CLeaderboardRow row = pref.GetComponent<CLeaderboardRow>();
     row.transform.parent = _ItemsHandle.transform;
     row.transform.localPosition = new Vector3(0f, -_RowHeight * _Rows.Count, 0f);

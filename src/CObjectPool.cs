@@ -43,7 +43,7 @@ public class CObjectPool : MonoBehaviour
 
     public T        Spawn<T>( EPooledObjectType poolObject, Transform spawnedObjectParent = null ) where T : CPoolableObject
     {
-        T Obj = (T)_AllPools[(int)poolObject].GetObject<T>();
+        T Obj = _AllPools[(int)poolObject].GetObject<T>();
 
         // A null parent moves the object to the scene root, out from under the pool.
         Obj.transform.parent = spawnedObjectParent;

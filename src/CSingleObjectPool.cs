@@ -21,7 +21,7 @@ public class CSingleObjectPool
             return _Pool.Pop();
 
         // New instances start unparented; they only go under the pool after their first Recycle.
-        GameObject NewObject = (GameObject)GameObject.Instantiate( _Prefab.gameObject );
+        GameObject NewObject = GameObject.Instantiate( _Prefab.gameObject );
         CPoolableObject NewPoolableObject = NewObject.GetComponent<CPoolableObject>();
 
         return NewPoolableObject;
@@ -30,9 +30,9 @@ public class CSingleObjectPool
     public T        GetObject<T>() where T : CPoolableObject
     {
         if( _Pool.Count > 0 )
-            return (T)_Pool.Pop().GetComponent<T>();
+            return _Pool.Pop().GetComponent<T>();
         
-        GameObject NewObject = (GameObject)GameObject.Instantiate( _Prefab.gameObject );
+        GameObject NewObject = GameObject.Instantiate( _Prefab.gameObject );
         // Returns null if the prefab has no component of type T.
         T NewPoolableObject = NewObject.GetComponent<T>();
         

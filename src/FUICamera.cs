@@ -21,7 +21,7 @@ public class FUICamera : MonoBehaviour
     {
         if (_SnapToWidth)
         {
-            float aspectRatio = (float)Screen.width / (float)Screen.height;
+            float aspectRatio = (float)Screen.width / Screen.height;
             // Keeps the visible width at _Width, e.g. width 20 at 16:9 gives size 5.625.
             GetComponent<Camera>().orthographicSize = _Width * 0.5f / aspectRatio;
         }

@@ -222,7 +222,7 @@ public class FUIRoot : MonoBehaviour
 			case EState.PRESSED:
 				// The drag start uses Camera.main, not the UI camera, so drag deltas are in the
 				// main camera's world units.
-				_LastDrag   = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				_LastDrag   = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				_Press    = null;
 				HandlePressed();
 				OnDragStart();
@@ -286,7 +286,7 @@ public class FUIRoot : MonoBehaviour
 		
 		if( Input.GetMouseButton(0) )
 		{
-			Vector2 position  = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 position  = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			Vector2 delta  = position - _LastDrag;
 		
 			OnDrag(delta);
