@@ -16,7 +16,7 @@ public class CAdvertising : CInteractionBase
     private bool            _ShowInterstitials; // false for Rewarded Video use
     private string          unityAdsApplicationId;
 
-    public int              get_SecondsBetweenAds               { get { return _SecondsBetweenAds; } }
+    public int              SecondsBetweenAds                   { get { return _SecondsBetweenAds; } }
 
     #region Init / Cleanup
     public void Init( int gamesForFirstAd, int gamesForAd, int secondsBetweenAds, bool interstitialNotVideo )

@@ -26,9 +26,9 @@ public class CScale : MonoBehaviour
 		SetBalance(_Balance);
 	}
 
-	void SetBalance(float _Balance) 
+	void SetBalance(float balance) 
 	{
-		float angle = -_Balance * _AngleRatio;
+		float angle = -balance * _AngleRatio;
 
 		_ShoulderPivot.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, angle);
 		// The pans counter-rotate by the beam angle so they stay level in world space.

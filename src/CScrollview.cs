@@ -131,9 +131,9 @@ public class CScrollview : CScrollWidget
 
     public override void Drag(Vector2 delta)
     {
-        float u = _Direction == EScrollDirection.HORIZONTAL ? delta.x : delta.y;
-        _DeltaDrag += u;
-        _AccumulatedDrag += u;
+        float drag = _Direction == EScrollDirection.HORIZONTAL ? delta.x : delta.y;
+        _DeltaDrag += drag;
+        _AccumulatedDrag += drag;
         if (_OnDrag != null) _OnDrag(delta);
     }
 

@@ -15,9 +15,7 @@ public class CSecurityHash
 
     public string CreateTodayHash()
     {
-        var today = DateTime.UtcNow;
-        var out2 = CreateSecurityHash(today, _Platform);
-        return out2;
+        return CreateSecurityHash(DateTime.UtcNow, _Platform);
     }
 
     string Int2Str(int number)
@@ -33,12 +31,12 @@ public class CSecurityHash
 
     byte[] Str2ByteArr(string str)
     {
-        var out2 = new byte[str.Length];
+        var bytes = new byte[str.Length];
         for(var i=0; i<str.Length; ++i)
         {
-            out2[i] = (byte)str[i];
+            bytes[i] = (byte)str[i];
         }
-        return out2;
+        return bytes;
     }
 
     string CreateSecurityHash(DateTime today, string platform)
@@ -48,16 +46,16 @@ public class CSecurityHash
         int month = today.Month;
         int day   = today.Day;
 
-        var out1 = AddPartToToken(Int2Str(day),   salt);
-        LogToken(out1);
-        var out2 = AddPartToToken(Int2Str(month), out1);
-        LogToken(out2);
-        var out3 = AddPartToToken(Int2Str(year),  out2);
-        LogToken(out3);
-        var out4 = AddPartToToken(platform, out3);
-        LogToken(out4);
+        var dayToken = AddPartToToken(Int2Str(day),   salt);
+        LogToken(dayToken);
+        var monthToken = AddPartToToken(Int2Str(month), dayToken);
+        LogToken(monthToken);
+        var yearToken = AddPartToToken(Int2Str(year),  monthToken);
+        LogToken(yearToken);
+        var platformToken = AddPartToToken(platform, yearToken);
+        LogToken(platformToken);
 
-        return BitConverter.ToString(_SHA1.ComputeHash(Str2ByteArr(out4))).Replace("-", string.Empty).ToLower();
+        return BitConverter.ToString(_SHA1.ComputeHash(Str2ByteArr(platformToken))).Replace("-", string.Empty).ToLower();
     }
 
     string AddPartToToken(string part, string token)
@@ -65,29 +63,29 @@ public class CSecurityHash
         var bytes = Str2ByteArr(part);
         var hash = BitConverter.ToString(_SHA1.ComputeHash(bytes)).Replace("-", string.Empty).ToLower();
         LogHash(hash);
-        var out2 = "";
+        var result = "";
         for(var i=0; i<token.Length; ++i)
         {
-            out2 += (char)(token[i] ^ hash[i % hash.Length]);
+            result += (char)(token[i] ^ hash[i % hash.Length]);
         }
-        return out2;
+        return result;
     }
 
     void LogToken(string token)
     {
-        var out2 = "";
+        var codes = "";
         for (var i = 0; i < token.Length; ++i)
         {
-            out2 += (int)token[i] + "-";
+            codes += (int)token[i] + "-";
         }
     }
 
     void LogHash(string token)
     {
-        var out2 = "";
+        var codes = "";
         for (var i = 0; i < token.Length; ++i)
         {
-            out2 += (int)token[i] + "-";
+            codes += (int)token[i] + "-";
         }
     }
 

@@ -95,21 +95,21 @@ public class CShopItem : CInteractionBase
 	private void UpdateState()
 	{
 		// Fully transparent parts are deactivated so they are not rendered or hit-tested.
-		bool b = _Alpha != 0;
+		bool visible = _Alpha != 0;
 		foreach (var sprite in _Sprites)
 		{
 			sprite.ChangeColor(CUtils.WithAlpha(sprite._Color, _Alpha));
-			if (b != sprite.gameObject.activeSelf)
+			if (visible != sprite.gameObject.activeSelf)
 			{
-				sprite.gameObject.SetActive(b);	
+				sprite.gameObject.SetActive(visible);	
 			}
 		}
 		foreach (var label in _Labels)
 		{
 			label.color = CUtils.WithAlpha(label.color, _Alpha);
-			if (b != label.gameObject.activeSelf)
+			if (visible != label.gameObject.activeSelf)
 			{
-				label.gameObject.SetActive(b);	
+				label.gameObject.SetActive(visible);	
 			}
 		}
 	}

@@ -41,8 +41,8 @@ public class FUIEditorGrid : FUILayout
         int currentIndex = 0;
         for (int i = 0; i < objects.Count; i++)
         {
-            var which = objects[i];
-            if (!which.gameObject.activeSelf)
+            var child = objects[i];
+            if (!child.gameObject.activeSelf)
                 continue;
 
             // Zero columns puts everything in one row.
@@ -50,10 +50,10 @@ public class FUIEditorGrid : FUILayout
             {
                 int row = currentIndex / _Columns;
                 int column = currentIndex % _Columns;
-                which.localPosition = new Vector3(_CellWidth * column, -_CellHeight * row, 0f);
+                child.localPosition = new Vector3(_CellWidth * column, -_CellHeight * row, 0f);
             }
             else
-                which.localPosition = new Vector3(_CellWidth * currentIndex, 0f, 0f);
+                child.localPosition = new Vector3(_CellWidth * currentIndex, 0f, 0f);
             currentIndex++;
         }
 

@@ -377,30 +377,30 @@ public class FUIRoot : MonoBehaviour
 		}
 	}
 	
-	public static void SendMessage(FUIEventHandler _handler)
+	public static void SendMessage(FUIEventHandler handler)
 	{
-		if(_handler != null && _handler._Target != null)
+		if(handler != null && handler._Target != null)
 		{
-			if( string.IsNullOrEmpty(_handler._Method) )
+			if( string.IsNullOrEmpty(handler._Method) )
 			{
 				Debug.LogError("FUIEventHandler, method is null or empty!");
 			} else 
 			{
- 		   	_handler._Target.SendMessage(_handler._Method);
+ 		   	handler._Target.SendMessage(handler._Method);
 			}
 		}
 	}
 	
-	public static void SendMessage(FUIEventHandler _handler, object param)
+	public static void SendMessage(FUIEventHandler handler, object param)
 	{
-		if(_handler != null && _handler._Target != null)
+		if(handler != null && handler._Target != null)
 		{
-			if( string.IsNullOrEmpty(_handler._Method) )
+			if( string.IsNullOrEmpty(handler._Method) )
 			{
 				Debug.LogError("FUIEventHandler, method is null or empty!");
-			} else if( _handler._Target.activeSelf == true )
+			} else if( handler._Target.activeSelf == true )
 			{
- 		   	_handler._Target.SendMessage(_handler._Method, param);
+ 		   	handler._Target.SendMessage(handler._Method, param);
 			}
 		}
 	}

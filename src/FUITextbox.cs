@@ -144,7 +144,7 @@ public class FUITextbox: FUIWidget
 		if( _Label.GetComponent<Renderer>().bounds.size.x > _ClampSize )
 		{
 			// Cut the begining of this label
-			string tmp = string.Empty;
+			string fitting = string.Empty;
 			
 			// Shows ever longer tails of the text and stops before one exceeds _ClampSize, so the
 			// end stays visible.
@@ -154,11 +154,11 @@ public class FUITextbox: FUIWidget
 				
 				if( _Label.GetComponent<Renderer>().bounds.size.x > _ClampSize )
 				{
-					_Label.text = tmp;
+					_Label.text = fitting;
 					break;
 				}
 				
-				tmp = _Label.text;
+				fitting = _Label.text;
 			}
 		}
 	}

@@ -24,7 +24,7 @@ public class GameJobsTests
         Assert.Contains("music music-menu", log);
         Assert.True(Adligator.Badge.shown);
         Assert.Equal((7, 4, 77), (PlayerPrefs.GetInt("ConfigFirstAd"), PlayerPrefs.GetInt("ConfigNextAd"), PlayerPrefs.GetInt("ConfigSecondsBetweenAds")));
-        Assert.Equal(77, run.Logic._Advertising.get_SecondsBetweenAds);
+        Assert.Equal(77, run.Logic._Advertising.SecondsBetweenAds);
         Assert.False(run.Logic._Fade.activeSelf);
         Assert.Contains("image TapToPlayPlane", run.Player.Look());
         Assert.Contains("clickable: TapZone, SettingsButton, ShopButton, LeaderboardsButton", run.Player.Look());
